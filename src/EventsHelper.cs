@@ -6,7 +6,7 @@ namespace HidDevice
     public class EventsHelper
     {
         // Fire an event for all subscribers
-        public static void Tire(Delegate del, params object[] args)
+        public static void Fire(Delegate del, params object[] args)
         {
             // A null delegate means no subscribers, so nothing is invoked.
             if (null == del) return;
