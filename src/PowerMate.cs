@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -68,6 +69,58 @@ namespace HidDevice
         {
             add { buttonDelegate = (ButtonHandler)Delegate.Combine(buttonDelegate, value); }
             remove { buttonDelegate = (ButtonHandler)Delegate.Remove(buttonDelegate, value); }
+        }
+
+        /// Open the device at devicePath and start reading its input reports
+        public void Open(string devicePath)
+        {
+            FileStream device = new FileStream(devicePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            exitEvent = new ManualResetEvent(false);
+            inputThread = new Thread(() => ReadReports(device));
+            inputThread.IsBackground = true;
+            inputThread.Start();
+        }
+
+        /// Stop reading the device and close it
+        public void Close()
+        {
+            if (null == inputThread) return;
+            exitEvent.Set();
+            inputThread.Join();
+            inputThread = null;
+        }
+
+        // Read 7-byte input reports, [1] the button and [2] the signed turn, until exitEvent is set
+        private void ReadReports(FileStream device)
+        {
+            byte[] report = new byte[7];
+            int count = 0;
+            bool held = false;
+            using (device)
+            {
+                while (!exitEvent.WaitOne(0))
+                {
+                    count += device.Read(report, count, report.Length - count);
+                    if (count < report.Length)
+                    {
+                        // The device has not sent the rest of the report yet.
+                        exitEvent.WaitOne(10);
+                        continue;
+                    }
+                    count = 0;
+                    if (held != (0 != report[1]))
+                    {
+                        held = !held;
+                        EventsHelper.Fire(buttonDelegate, held ? ButtonState.Down : ButtonState.Up, rotationValue, rotationLowerBound, rotationUpperBound);
+                    }
+                    int turn = (sbyte)report[2];
+                    if (0 != turn)
+                    {
+                        rotationValue = Math.Max(rotationLowerBound, Math.Min(rotationUpperBound, rotationValue + turn));
+                        EventsHelper.Fire(rotationDelegate, turn > 0 ? RotationalDirection.Right : RotationalDirection.Left, rotationValue, rotationLowerBound, rotationUpperBound, speed1);
+                    }
+                }
+            }
         }
 
         // Implementation
