@@ -23,7 +23,7 @@ namespace HidDevice
             buttonDelegate = null;
 
             // A null device handle and no input thread mean no device is open yet.
-            handleToDevice = (void*)0;
+            handleToDevice = null;
             inputThread = null;
             exitEvent = null;
 
@@ -50,8 +50,8 @@ namespace HidDevice
         public byte tuneRate
         {
             // The byte widens to int, so speed1 always holds 0 to 255.
-            set { int  q = (int)value;  speed1 = q;
-            Trace.WriteLine("new speed " + q);
+            set { speed1 = value;
+            Trace.WriteLine("new speed " + value);
             }
         }
 
